@@ -109,6 +109,8 @@ public class ScriptMenu : MonoBehaviour {
 		admob.Admob.Instance ().bannerEventHandler += onBannerEvent;
 		admob.Admob.Instance ().interstitialEventHandler += onInterstitialEvent;
 		admob.Admob.Instance ().rewardedVideoEventHandler += onRewardedVideoEvent;
+		googleService = com.google.game.GoogleServce.Instance ();
+		googleService.googleEventHandler += onGoogleEvent;
         admob.Admob.Instance ().setForChildren (true);
 		admob.Admob.Instance().initAdmob("ADMOB_BANNER_UNIT_ID","ADMOB_INTERSTITIAL_UNIT_ID");
 		admob.Admob.Instance().loadRewardedVideo("ADMOB_REWARDED_UNIT_ID");
@@ -567,9 +569,9 @@ public class ScriptMenu : MonoBehaviour {
 	public void TopClick() {
 		googleService.sign(null);
 		if(game != null){
-			game.submitLeaderboardScore("LEADERBOARD_HARD_ID", PlayerPrefs.GetInt("HardHighScore"));
-			game.submitLeaderboardScore("LEADERBOARD_EASY_ID", PlayerPrefs.GetInt("EasyHighScore"));
-			game.showLeaderboard("LEADERBOARD_EASY_ID");
+			game.submitLeaderboardScore(GPGSIds.leaderboard_top_hard, PlayerPrefs.GetInt("HardHighScore"));
+			game.submitLeaderboardScore(GPGSIds.leaderboard_top_easy, PlayerPrefs.GetInt("EasyHighScore"));
+			game.showLeaderboard(GPGSIds.leaderboard_top_easy);
 		}
 	}
 	public void RateClick() {

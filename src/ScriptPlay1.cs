@@ -92,6 +92,8 @@ public class ScriptPlay1 : MonoBehaviour {
 		Admob.Instance().bannerEventHandler+=onBannerEvent;
 		Admob.Instance().interstitialEventHandler+=onInterstitialEvent;
 		Admob.Instance().rewardedVideoEventHandler+=onRewardedVideoEvent;
+		googleService = GoogleServce.Instance();
+		googleService.googleEventHandler += onGoogleEvent;
 
 		Admob.Instance().setForChildren(true);
 		
@@ -323,9 +325,9 @@ public class ScriptPlay1 : MonoBehaviour {
 	}
 	public void PlayFail()
 	{
-		Au[96 + BienChayAu[12]].Play();
-		Au[176 + BienChayAu[22]].Play();
-		Au[256 + BienChayAu[32]].Play();
+		Au[100 + BienChayAu[12]].Play();
+		Au[180 + BienChayAu[22]].Play();
+		Au[260 + BienChayAu[32]].Play();
 	}
 	private void HienQCIntertitial(){
 		KThienQC = true;
@@ -374,9 +376,9 @@ public class ScriptPlay1 : MonoBehaviour {
 		googleService.sign((null));
 		if (game != null)
 		{
-			game.submitLeaderboardScore("YOUR_HARD_LEADERBOARD_ID", PlayerPrefs.GetInt ("HardHighScore"));
-			game.submitLeaderboardScore("YOUR_EASY_LEADERBOARD_ID", PlayerPrefs.GetInt ("EasyHighScore"));
-			game.showLeaderboard("YOUR_EASY_LEADERBOARD_ID");
+			game.submitLeaderboardScore(GPGSIds.leaderboard_top_hard, PlayerPrefs.GetInt ("HardHighScore"));
+			game.submitLeaderboardScore(GPGSIds.leaderboard_top_easy, PlayerPrefs.GetInt ("EasyHighScore"));
+			game.showLeaderboard(GPGSIds.leaderboard_top_easy);
 		}
 	}
 	public void ResumeClick()
