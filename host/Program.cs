@@ -175,6 +175,25 @@ public static class Host
     {
         Console.WriteLine("[scene Scene1]");
         Background();
+        // The spawners come first, so their Update runs before ScriptPlay1's (Unity's script
+        // execution order): a game over's TocDoDiChuyen = 0 then holds for the notes.
+        GameObject starNote = Make("StarNote", null, 0, 0, 60, 60);
+        starNote.AddComponent<Image>();
+        starNote.AddComponent<ScriptStarNote>();
+        Engine.Prefab(starNote);
+        GameObject note = Make("Note", null, 0, 0, 170, 170);
+        note.AddComponent<Image>();
+        note.AddComponent<BoxCollider2D>().size = new Vector2(170, 170);
+        ScriptNote noteScript = note.AddComponent<ScriptNote>();
+        noteScript.NoteImgArr = Arts("Note", 4);
+        noteScript.StarNote = starNote;
+        Engine.Prefab(note);
+        GameObject star = Make("Star", null, 0, 0, 40, 40);
+        star.AddComponent<Image>();
+        star.AddComponent<ScriptStar>();
+        Engine.Prefab(star);
+        Add<ScriptTaoNote>("TaoNote").Note = note;
+        Add<ScriptTaoStar>("TaoStar").Star = star;
         GameObject cam = Make("Main Camera");
         ScriptPlay1 play = cam.AddComponent<ScriptPlay1>();
         play.RedS = Art("Red");
@@ -196,25 +215,6 @@ public static class Host
         perfect.TextGreat = Art("Great");
         Fade();
         Sources(Add<ScriptRotate>("ImageRotate").gameObject, 2);
-
-        GameObject starNote = Make("StarNote", null, 0, 0, 60, 60);
-        starNote.AddComponent<Image>();
-        starNote.AddComponent<ScriptStarNote>();
-        Engine.Prefab(starNote);
-        GameObject note = Make("Note", null, 0, 0, 170, 170);
-        note.AddComponent<Image>();
-        note.AddComponent<BoxCollider2D>().size = new Vector2(170, 170);
-        ScriptNote noteScript = note.AddComponent<ScriptNote>();
-        noteScript.NoteImgArr = Arts("Note", 4);
-        noteScript.StarNote = starNote;
-        Engine.Prefab(note);
-        GameObject star = Make("Star", null, 0, 0, 40, 40);
-        star.AddComponent<Image>();
-        star.AddComponent<ScriptStar>();
-        Engine.Prefab(star);
-        Add<ScriptTaoNote>("TaoNote").Note = note;
-        Add<ScriptTaoStar>("TaoStar").Star = star;
-
         // From top to bottom: the good zone, perfect, great, out of the zone; then the lanes' buttons.
         string[] lines = { "Line1", "Line11", "Line2", "Line22" };
         for (int i = 0; i < 4; i++) Box(lines[i], board, 0, -220 - 60 * i, 720, 4);
