@@ -894,6 +894,7 @@ public class ScriptPlay1 : MonoBehaviour {
 			if(KThienQC){
 				Admob.Instance().showInterstitial();
 				Admob.Instance().loadInterstitial();
+				KThienQC = false;
 			}		
 		}
 	}

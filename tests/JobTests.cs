@@ -244,6 +244,7 @@ public class JobTests
         Assert.Contains(Image(lane).sprite.name, new[] { "Red", "White" });
         string output = Run("frames 200");
         Assert.Contains("interstitial shown", output);
+        Assert.DoesNotContain("interstitial shown", Run("frames 300"));
         Assert.Null(GameObject.Find("Note(Clone)"));
         Assert.True(On("CanvasGO"));
         Assert.Equal("3", Text("TextScore"));
