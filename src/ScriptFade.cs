@@ -8,7 +8,6 @@ using UnityEngine.UI;
 public class ScriptFade : MonoBehaviour
 {
     public float alpha;
-    public float fadeSpeed = 1f;
     int fadeDir;
     Image img;
 
@@ -25,7 +24,7 @@ public class ScriptFade : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        alpha = Mathf.Clamp01(alpha + fadeDir * fadeSpeed * Time.deltaTime);
+        alpha = Mathf.Clamp01(alpha + fadeDir * Time.deltaTime);
         Color c = img.color;
         c.a = alpha;
         img.color = c;

@@ -32,8 +32,9 @@ namespace admob
         public event AdmobEventHandler bannerEventHandler;
         public event AdmobEventHandler interstitialEventHandler;
         public event AdmobEventHandler rewardedVideoEventHandler;
-        public readonly List<string> banners = new List<string>();
-        bool interstitialLoading, interstitialReady, videoLoading, videoReady;
+        readonly List<string> banners = new List<string>();
+        const int Interstitial = 0, Video = 1;
+        readonly bool[] loading = new bool[2], ready = new bool[2];
 
         public static Admob Instance() => Engine.Service<Admob>();
 
@@ -52,47 +53,36 @@ namespace admob
             if (banners.Remove(instanceName)) Console.WriteLine("Admob: banner " + instanceName + " removed");
         }
 
-        public void loadInterstitial()
-        {
-            if (interstitialLoading) return;
-            interstitialLoading = true;
-            Engine.Later(1, () =>
-            {
-                interstitialLoading = false;
-                interstitialReady = true;
-                interstitialEventHandler?.Invoke(AdmobEvent.onAdLoaded, "");
-            });
-        }
+        public void loadInterstitial() => Load(Interstitial, () => interstitialEventHandler);
+        public bool isInterstitialReady() => ready[Interstitial];
+        public void showInterstitial() => Show(Interstitial, "interstitial");
 
-        public bool isInterstitialReady() => interstitialReady;
-
-        public void showInterstitial()
-        {
-            if (!interstitialReady) return;
-            interstitialReady = false;
-            Console.WriteLine("Admob: interstitial shown");
-        }
-
-        public void loadRewardedVideo(string rewardedVideoID)
-        {
-            if (videoLoading) return;
-            videoLoading = true;
-            Engine.Later(1, () =>
-            {
-                videoLoading = false;
-                videoReady = true;
-                rewardedVideoEventHandler?.Invoke(AdmobEvent.onAdLoaded, "");
-            });
-        }
-
-        public bool isRewardedVideoReady() => videoReady;
-
+        public void loadRewardedVideo(string rewardedVideoID) => Load(Video, () => rewardedVideoEventHandler);
+        public bool isRewardedVideoReady() => ready[Video];
         public void showRewardedVideo()
         {
-            if (!videoReady) return;
-            videoReady = false;
-            Console.WriteLine("Admob: rewarded video shown");
-            Engine.Later(1, () => rewardedVideoEventHandler?.Invoke(AdmobEvent.onRewarded, ""));
+            if (Show(Video, "rewarded video"))
+                Engine.Later(1, () => rewardedVideoEventHandler?.Invoke(AdmobEvent.onRewarded, ""));
+        }
+
+        void Load(int ad, Func<AdmobEventHandler> handler)
+        {
+            if (loading[ad]) return;
+            loading[ad] = true;
+            Engine.Later(1, () =>
+            {
+                loading[ad] = false;
+                ready[ad] = true;
+                handler()?.Invoke(AdmobEvent.onAdLoaded, "");
+            });
+        }
+
+        bool Show(int ad, string what)
+        {
+            if (!ready[ad]) return false;
+            ready[ad] = false;
+            Console.WriteLine("Admob: " + what + " shown");
+            return true;
         }
     }
 }
