@@ -590,7 +590,7 @@ public class ScriptMenu : MonoBehaviour {
 	public void AdsYesCL() {
 		KTHienAd = true;
 		if (admob.Admob.Instance().isInterstitialReady()) {
-			admob.Admob.Instance().showInterstitial();
+			onInterstitialEvent(AdmobEvent.onAdLoaded, "ready");
 		}else{
 			admob.Admob.Instance().loadInterstitial();
 		}

@@ -128,6 +128,10 @@ public class JobTests
         Assert.Contains("interstitial shown", output);
         Assert.Equal(1100, PlayerPrefs.GetInt("Diamonds"));
         Assert.Equal("1100", Text("TextDiamonds"));
+        // An interstitial that is ready already is shown and pays at once.
+        admob.Admob.Instance().loadInterstitial();
+        Run("frames 61", "call AdsYesCL");
+        Assert.Equal(1200, PlayerPrefs.GetInt("Diamonds"));
     }
 
     [Fact]
