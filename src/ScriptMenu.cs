@@ -151,6 +151,12 @@ public class ScriptMenu : MonoBehaviour {
         }
         SetHienBai();
     }
+	void OnDestroy () {
+		admob.Admob.Instance ().bannerEventHandler -= onBannerEvent;
+		admob.Admob.Instance ().interstitialEventHandler -= onInterstitialEvent;
+		admob.Admob.Instance ().rewardedVideoEventHandler -= onRewardedVideoEvent;
+		com.google.game.GoogleServce.Instance ().googleEventHandler -= onGoogleEvent;
+	}
 
 	public void PlayMusic() {
 		BaiChon_Id = PlayerPrefs.GetInt ("BaiChon");

@@ -102,6 +102,12 @@ public class ScriptPlay1 : MonoBehaviour {
 		
 		PlayerPrefs.SetInt ("SoLanPlay", PlayerPrefs.GetInt ("SoLanPlay") + 1);
 	}
+	void OnDestroy() {
+		Admob.Instance().bannerEventHandler-=onBannerEvent;
+		Admob.Instance().interstitialEventHandler-=onInterstitialEvent;
+		Admob.Instance().rewardedVideoEventHandler-=onRewardedVideoEvent;
+		GoogleServce.Instance().googleEventHandler -= onGoogleEvent;
+	}
 	void Start () {
 		if (PlayerPrefs.GetInt ("Try") == 1) {
 			CheDoTry = true;

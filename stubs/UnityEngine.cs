@@ -39,7 +39,7 @@ namespace UnityEngine
             return clone as T;
         }
 
-        // Removes the object at the end of the frame.
+        // Removes the object at the end of the frame, after its scripts' OnDestroy.
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go) Engine.destroyed.Add(go);
@@ -388,6 +388,7 @@ namespace UnityEngine
                 if (g.dirty) g.Rebuild();
             foreach (GameObject go in destroyed)
             {
+                Destroyed(go);
                 loaded.Remove(go);
                 go.transform.SetParent(null, false);
             }
@@ -421,11 +422,17 @@ namespace UnityEngine
         static void Load(string name)
         {
             sceneToLoad = null;
+            loaded.ToList().ForEach(Destroyed);
             loaded.Clear();
             destroyed.Clear();
             touching.Clear();
             scenes[name]();
             foreach (GameObject go in loaded.ToList()) Awake(go);
+        }
+
+        static void Destroyed(GameObject go)
+        {
+            foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>()) Send(m, "OnDestroy");
         }
 
         static void Send(MonoBehaviour m, string message, params object[] args)
