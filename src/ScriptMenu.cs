@@ -317,8 +317,8 @@ public class ScriptMenu : MonoBehaviour {
 			if (CanADS.enabled) CanADS.enabled=false;else
 			if (CanQuit.enabled==false) CanQuit.enabled=true;else CanQuit.enabled=false;
         }
-        if (ClickNext1 && SF.alpha > 0.99f & !KTFadeOut) { KTFadeOut = false; SceneManager.LoadScene("Scene1"); }
-        if (ClickNext0 && SF.alpha > 0.99f & !KTFadeOut) { KTFadeOut = false; SceneManager.LoadScene("Scene1"); }
+        if (ClickNext1 && SF.alpha > 0.99f & !KTFadeOut) { KTFadeOut = true; SceneManager.LoadScene("Scene1"); }
+        if (ClickNext0 && SF.alpha > 0.99f & !KTFadeOut) { KTFadeOut = true; SceneManager.LoadScene("Scene1"); }
 
         TGBatDauPlay += Time.deltaTime;
         if (KTPlayMusic==true && TGBatDauPlay>1.000f) {

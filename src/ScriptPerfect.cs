@@ -83,8 +83,8 @@ public class ScriptPerfect : MonoBehaviour
             else if (BatDauDemPT > 0.05f && BatDauDemPT < 0.1f)
             {
 
-                TextDiem.transform.localScale = new Vector3(1.1f - 2 * BatDauDemPT, 1.1f - 2 * BatDauDemPT, 1);
-                ImageDiem.transform.localScale = new Vector3(1.1f - 2 * BatDauDemPT, 1.1f - 2 * BatDauDemPT, 1);
+                TextDiem.transform.localScale = new Vector3(1.2f - 2 * BatDauDemPT, 1.2f - 2 * BatDauDemPT, 1);
+                ImageDiem.transform.localScale = new Vector3(1.2f - 2 * BatDauDemPT, 1.2f - 2 * BatDauDemPT, 1);
 
             }
         }
