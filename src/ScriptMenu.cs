@@ -46,12 +46,12 @@ public class ScriptMenu : MonoBehaviour {
 
     private int[] BienChayAu=new int[61];
     void Awake() {
-		GridPos = (Vector2)GameObject.Find ("Grid").transform.position;
+		GridPos = GameObject.Find ("Grid").transform.position;
 			
 		for (int i = 1; i < TongSoBaiHat; i++) {
 			gox = GameObject.Find ("Button" + i.ToString ());
 			foreach(Transform child in gox.transform) {
-				if(child.name.ToString().Length<9){
+				if(child.name.Length<9){
 					child.name=child.name+i.ToString();
 				}
 			}
@@ -635,7 +635,7 @@ public class ScriptMenu : MonoBehaviour {
         if (eventName == RTGameEvent.onRoomCreatedSuccess)
         {
             room = LitJson.JsonMapper.ToObject(data);
-            roomID = (string)((LitJson.JsonData)room["roomID"]);
+            roomID = (string)room["roomID"];
 
         }
     }
@@ -662,7 +662,7 @@ public class ScriptMenu : MonoBehaviour {
     private IEnumerator saveGameSnapshot()
     {
         yield return new WaitForEndOfFrame();
-        Rect rect = new Rect(0, 0, (float)Screen.width, (float)Screen.height);
+        Rect rect = new Rect(0, 0, Screen.width, Screen.height);
         Texture2D screenShot = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
         screenShot.ReadPixels(rect, 0, 0);
         screenShot.Apply();
@@ -682,10 +682,10 @@ public class ScriptMenu : MonoBehaviour {
             LitJson.JsonData json = LitJson.JsonMapper.ToObject(data);
             if ((int)json["status"] == GameConst.RESULT_OK)
             {
-                LitJson.JsonData snapshotList = (LitJson.JsonData)json["data"];
+                LitJson.JsonData snapshotList = json["data"];
                 for (int index = 0; index < snapshotList.Count; index++)
                 {
-                    Debug.Log("snapshotID " + (LitJson.JsonData)(snapshotList[index]["snapshotID"]) + "  uniqueName " + (LitJson.JsonData)(snapshotList[index]["uniqueName"]));
+                    Debug.Log("snapshotID " + snapshotList[index]["snapshotID"] + "  uniqueName " + snapshotList[index]["uniqueName"]);
                 }
             }
         }
@@ -694,8 +694,8 @@ public class ScriptMenu : MonoBehaviour {
             LitJson.JsonData json = LitJson.JsonMapper.ToObject(data);
             if ((int)json["status"] == GameConst.RESULT_OK)
             {
-                LitJson.JsonData snapshot = (LitJson.JsonData)json["data"];
-                Debug.Log("snapshotID " + (LitJson.JsonData)(snapshot["snapshotID"]) + "  uniqueName " + (LitJson.JsonData)(snapshot["uniqueName"]));
+                LitJson.JsonData snapshot = json["data"];
+                Debug.Log("snapshotID " + snapshot["snapshotID"] + "  uniqueName " + snapshot["uniqueName"]);
             }
         }
         else if (eventName == GameEvent.onSaveSnapshotResult)
@@ -704,10 +704,10 @@ public class ScriptMenu : MonoBehaviour {
 
             if ((int)json["status"] == GameConst.RESULT_OK)
             {
-                LitJson.JsonData newSnapshot = (LitJson.JsonData)json["data"];
+                LitJson.JsonData newSnapshot = json["data"];
                 newSnapshot["owner"] = "ownerdelete";
                 Debug.Log("save data " + newSnapshot.ToJson());
-                Debug.Log("snapshotID " + (LitJson.JsonData)(newSnapshot["snapshotID"]) + "  uniqueName " + (LitJson.JsonData)(newSnapshot["uniqueName"]));
+                Debug.Log("snapshotID " + newSnapshot["snapshotID"] + "  uniqueName " + newSnapshot["uniqueName"]);
             }
         }
     }

@@ -379,7 +379,7 @@ public class ScriptPlay1 : MonoBehaviour {
 	}
 	public void TopClick()
 	{
-		googleService.sign((null));
+		googleService.sign(null);
 		if (game != null)
 		{
 			game.submitLeaderboardScore(GPGSIds.leaderboard_top_hard, PlayerPrefs.GetInt ("HardHighScore"));
