@@ -185,9 +185,8 @@ public class ScriptMenu : MonoBehaviour {
 	private void setChonBai() {
 		TextAsset txtAsset = (TextAsset)Resources.Load("input");
 		tr = new StringReader(txtAsset.text);
-		int t = 1;
 		string s = null;
-		while (t > 0) {
+		while (true) {
 			int b = int.Parse (tr.ReadLine ());
 			Tempo = int.Parse (tr.ReadLine ());
 			TenBai = tr.ReadLine ();
@@ -339,7 +338,7 @@ public class ScriptMenu : MonoBehaviour {
         TextAsset txtAsset = (TextAsset)Resources.Load("input");
         tr = new StringReader(txtAsset.text);
         Text tmpText;
-        string s1 = "00";
+        string s1;
         for (int i = 1; i < TongSoBaiHat; i++)
         {
             s1 = tr.ReadLine();

@@ -30,8 +30,7 @@ public class ScriptNote : MonoBehaviour
         IsDeath = false;
         Cam = GameObject.Find("Main Camera");
         CamSC = Cam.GetComponent<ScriptPlay1>();
-        Cam = GameObject.Find("ImagePerfect");
-        PerfectSC = Cam.GetComponent<ScriptPerfect>();
+        PerfectSC = GameObject.Find("ImagePerfect").GetComponent<ScriptPerfect>();
         TgBatDauThuNho = 0;
         if (CamSC.NgheSi == "Alan Walker")
         {
