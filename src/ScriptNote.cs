@@ -49,43 +49,43 @@ public class ScriptNote : MonoBehaviour
             GetComponent<Image>().sprite = NoteImgArr[0];
         }
     }
-    private void OnTriggerEnter2D(Collider2D colliderz)
+    private void OnTriggerEnter2D(Collider2D collider)
     {
-        if (colliderz.name == "Line1")
+        if (collider.name == "Line1")
         {
             isGood = true;
         }
-        if (colliderz.name == "Line11")
+        if (collider.name == "Line11")
         {
             isPerfect = true;
             isGood = false;
         }
-        if (colliderz.name == "Line2")
+        if (collider.name == "Line2")
         {
             isPerfect = false;
             isGood = true;
         }
-        if (colliderz.name == "Line22")
+        if (collider.name == "Line22")
         {
             isGood = false;
         }
         //chạm note
-        if (colliderz.name == "Button0")
+        if (collider.name == "Button0")
         {
             CamSC.isGameOver = true;
             CamSC.ButtonClickIndex = 0;
         }
-        else if (colliderz.name == "Button1")
+        else if (collider.name == "Button1")
         {
             CamSC.isGameOver = true;
             CamSC.ButtonClickIndex = 1;
         }
-        else if (colliderz.name == "Button2")
+        else if (collider.name == "Button2")
         {
             CamSC.isGameOver = true;
             CamSC.ButtonClickIndex = 2;
         }
-        else if (colliderz.name == "Button3")
+        else if (collider.name == "Button3")
         {
             CamSC.isGameOver = true;
             CamSC.ButtonClickIndex = 3;

@@ -523,8 +523,8 @@ public class ScriptPlay1 : MonoBehaviour {
 	}
 	void setChonBai()
 	{
-		TextAsset bindata= Resources.Load("input") as TextAsset;
-		tr= new StringReader(bindata.text);
+		TextAsset txtAsset= Resources.Load("input") as TextAsset;
+		tr= new StringReader(txtAsset.text);
 		int DSsize; string DSString;
 		do {
 			DSsize = int.Parse (tr.ReadLine ());
@@ -953,10 +953,10 @@ public class ScriptPlay1 : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		
 		// create a texture
-		Rect size = new Rect (0, 0, Screen.width, Screen.height);
-		Texture2D screenShot = new Texture2D((int)size.width, (int)size.height, TextureFormat.RGB24, false);
+		Rect rect = new Rect (0, 0, Screen.width, Screen.height);
+		Texture2D screenShot = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
 		//Take screen shot
-		screenShot.ReadPixels(size, 0, 0);
+		screenShot.ReadPixels(rect, 0, 0);
 		screenShot.Apply();
 		byte[] imageByte = screenShot.EncodeToPNG ();
 		game.saveSnapshot("secondsnapshot", imageByte, System.Text.Encoding.UTF8.GetBytes("{'score':20,'player':'player01'}"));
@@ -972,10 +972,10 @@ public class ScriptPlay1 : MonoBehaviour {
 			JsonData jsonData = JsonMapper.ToObject(data);
 			if((int)jsonData["status"] == GameConst.RESULT_OK)
 			{
-				JsonData list = jsonData["data"];
-				for(int i = 0 ; i< list.Count ; i++)
+				JsonData snapshotList = jsonData["data"];
+				for(int i = 0 ; i< snapshotList.Count ; i++)
 				{
-					Debug.Log("snapshotID " + list[i]["snapshotID"] + "  uniqueName " + list[i]["uniqueName"]);
+					Debug.Log("snapshotID " + snapshotList[i]["snapshotID"] + "  uniqueName " + snapshotList[i]["uniqueName"]);
 				}
 			}
 		} else if (eventName == GameEvent.onShowSnapshotsResult)
@@ -983,18 +983,18 @@ public class ScriptPlay1 : MonoBehaviour {
 			JsonData jsonData = JsonMapper.ToObject(data);
 			if((int)jsonData["status"] == GameConst.RESULT_OK)
 			{
-				JsonData list = jsonData["data"];
-				Debug.Log("snapshotID " + list["snapshotID"] + "  uniqueName " + list["uniqueName"]);
+				JsonData snapshot = jsonData["data"];
+				Debug.Log("snapshotID " + snapshot["snapshotID"] + "  uniqueName " + snapshot["uniqueName"]);
 			}
 		} else if (eventName == GameEvent.onSaveSnapshotResult)
 		{
 			JsonData jsonData = JsonMapper.ToObject(data);
 			if((int)jsonData["status"] == GameConst.RESULT_OK)
 			{
-				JsonData list = jsonData["data"];
-				list["owner"] = "ownerdelete";
-				Debug.Log("save data " + list.ToJson());
-				Debug.Log("snapshotID " + list["snapshotID"] + "  uniqueName " + list["uniqueName"]);
+				JsonData newSnapshot = jsonData["data"];
+				newSnapshot["owner"] = "ownerdelete";
+				Debug.Log("save data " + newSnapshot.ToJson());
+				Debug.Log("snapshotID " + newSnapshot["snapshotID"] + "  uniqueName " + newSnapshot["uniqueName"]);
 			}
 
 		}
