@@ -3,11 +3,11 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// One test a job of shared/SCOPE.md.
+// One test a job.
 public class JobTests
 {
     [Fact]
-    public void M1_MenuOpensWithDefaultsTheSongListAndABanner()
+    public void MenuOpensWithDefaultsTheSongListAndABanner()
     {
         string output = Output(Host.Start);
         Assert.Equal(1000, PlayerPrefs.GetInt("Diamonds"));
@@ -26,7 +26,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M2_ListeningPlaysTheSongsNotesAtItsTempo()
+    public void ListeningPlaysTheSongsNotesAtItsTempo()
     {
         Host.Start();
         Run("call ButtonListenCL SongName2", "frames 60");
@@ -38,7 +38,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M3_BuyingASongSpends999DiamondsAndUnlocksPlay()
+    public void BuyingASongSpends999DiamondsAndUnlocksPlay()
     {
         Host.Start();
         Run("call ButtonBuyCL ButtoBuy3");
@@ -51,7 +51,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M4_PlayFadesTheScreenThenLoadsScene1()
+    public void PlayFadesTheScreenThenLoadsScene1()
     {
         Host.Start();
         Run("call ButtonBuyCL ButtoBuy3", "call ButtonPlayCL ButtPlay3", "frames 30");
@@ -69,7 +69,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M5_TryingALockedSongShowsAVideoThenPlaysWithoutCountdownOrReplay()
+    public void TryingALockedSongShowsAVideoThenPlaysWithoutCountdownOrReplay()
     {
         Host.Start();
         string output = Run("frames 65", "call ButtonTryCL ButtoTry2");
@@ -90,7 +90,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M6_FavouriteMarksAndUnmarks()
+    public void FavouriteMarksAndUnmarks()
     {
         Host.Start();
         Run("call ButtonFavoriteCL Favorite4");
@@ -102,7 +102,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M7_SortDialogReordersTheList()
+    public void SortDialogReordersTheList()
     {
         Host.Start();
         Run("call ReSort");
@@ -115,7 +115,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M8_WatchingAnAdEarns100Diamonds()
+    public void WatchingAnAdEarns100Diamonds()
     {
         Host.Start();
         Run("call WatchADSCL");
@@ -135,7 +135,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M9_BackKeyTogglesTheQuitDialogAndQuitEnds()
+    public void BackKeyTogglesTheQuitDialogAndQuitEnds()
     {
         Host.Start();
         Run("key Escape", "frames 1");
@@ -157,7 +157,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M10_LinksOpenTheirAddresses()
+    public void LinksOpenTheirAddresses()
     {
         Host.Start();
         Assert.Contains("OpenURL market://details?id=beldavio.pianoexotiles", Run("call RateClick"));
@@ -170,7 +170,7 @@ public class JobTests
     }
 
     [Fact]
-    public void M11_LeaderboardSubmitsBothBestsUnderGPGSIds()
+    public void LeaderboardSubmitsBothBestsUnderGPGSIds()
     {
         Host.Start();
         PlayerPrefs.SetInt("HardHighScore", 40);
@@ -181,7 +181,7 @@ public class JobTests
     }
 
     [Fact]
-    public void P1_PlayScreenOpensAndTheCountdownStartsPlay()
+    public void PlayScreenOpensAndTheCountdownStartsPlay()
     {
         Host.Start();
         Run("call Play0", "frames 62");
@@ -202,7 +202,7 @@ public class JobTests
     }
 
     [Fact]
-    public void P2_NotesFallInTheirLanesFasterAsTheScoreGrows()
+    public void NotesFallInTheirLanesFasterAsTheScoreGrows()
     {
         ScriptPlay1 play = Start();
         Run("frames 20");
@@ -218,7 +218,7 @@ public class JobTests
     }
 
     [Fact]
-    public void P3_APerfectTapScoresThreePlaysTheBeatAndBursts()
+    public void APerfectTapScoresThreePlaysTheBeatAndBursts()
     {
         Start();
         TapWhen(n => n.isPerfect);
@@ -233,7 +233,7 @@ public class JobTests
     }
 
     [Fact]
-    public void P4_AWrongLaneEndsTheGame()
+    public void AWrongLaneEndsTheGame()
     {
         ScriptPlay1 play = Start();
         ScoreThreeThenFail();
@@ -258,7 +258,7 @@ public class JobTests
     }
 
     [Fact]
-    public void P5_AroundPlayModePauseLinksReplayAndBackToTheMenu()
+    public void AroundPlayModePauseLinksReplayAndBackToTheMenu()
     {
         Start();
         Run("call ButtModeCL");
@@ -288,7 +288,7 @@ public class JobTests
     }
 
     [Fact]
-    public void P6_StarsRiseAndTheGradientChangesColour()
+    public void StarsRiseAndTheGradientChangesColour()
     {
         Start();
         GameObject star = GameObject.Find("Star(Clone)");
